@@ -1,0 +1,59 @@
+namespace FLYFI.Properties {
+    
+    
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    internal class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        internal Resources() {
+        }
+        
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    resourceMan = new global::System.Resources.ResourceManager("FLYFI.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+        
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap Back {
+            get {
+                return (global::System.Drawing.Bitmap)ResourceManager.GetObject("Back", resourceCulture);
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap ISError {
+            get {
+                return (global::System.Drawing.Bitmap)ResourceManager.GetObject("ISError", resourceCulture);
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap ISOk {
+            get {
+                return (global::System.Drawing.Bitmap)ResourceManager.GetObject("ISOk", resourceCulture);
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap Status {
+            get {
+                return (global::System.Drawing.Bitmap)ResourceManager.GetObject("Status", resourceCulture);
+            }
+        }
+    }
+}
