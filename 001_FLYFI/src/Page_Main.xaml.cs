@@ -79,7 +79,7 @@ namespace FLYFI
                 if (myApp.IsStrengthen == true)
                 {
                     myApp.StopStrengthen();
-                    btn_StrengthenOperation.ToolTip = "增";
+                    btn_StrengthenOperation.Content = "增";
                 }
                 // The boost button is usable only while a share is running; it is turned off here
                 // and turned on again by a later start.
