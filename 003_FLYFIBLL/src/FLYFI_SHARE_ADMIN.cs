@@ -20,6 +20,8 @@ namespace FLYFI_BLL
         public bool IsStrengthen { get; private set; }
         //增强前的电源计划
         private string oldSchemeGuid = null;
+        //MAC地址格式，netsh用“:”，arp用“-”
+        internal const string MacPattern = @"(?:[0-9A-Fa-f]{2}[:-]){5}[0-9A-Fa-f]{2}";
 
         public FLYFI_SHARE_ADMIN()
         {
@@ -73,7 +75,7 @@ namespace FLYFI_BLL
             RunCommand("netsh", "wlan show hostednetwork", out output);
             List<string> macList = new List<string>();
             //BSSID行以名称开头，不会被匹配
-            foreach (Match match in Regex.Matches(output, @"^\s*((?:[0-9A-Fa-f]{2}[:-]){5}[0-9A-Fa-f]{2})\s+\S", RegexOptions.Multiline))
+            foreach (Match match in Regex.Matches(output, @"^\s*(" + MacPattern + @")\s+\S", RegexOptions.Multiline))
             {
                 macList.Add(match.Groups[1].Value);
             }

@@ -31,7 +31,7 @@ namespace FLYFI_BLL
                 //ARP表中查找此MAC的IP，netsh用“:”，arp用“-”
                 string output;
                 FLYFI_SHARE_ADMIN.RunCommand("arp", "-a", out output);
-                foreach (Match match in Regex.Matches(output, @"^\s*(\d+\.\d+\.\d+\.\d+)\s+((?:[0-9A-Fa-f]{2}[:-]){5}[0-9A-Fa-f]{2})", RegexOptions.Multiline))
+                foreach (Match match in Regex.Matches(output, @"^\s*(\d+\.\d+\.\d+\.\d+)\s+(" + FLYFI_SHARE_ADMIN.MacPattern + ")", RegexOptions.Multiline))
                 {
                     if (string.Equals(match.Groups[2].Value.Replace('-', ':'), mac.Replace('-', ':'), StringComparison.OrdinalIgnoreCase))
                     {
