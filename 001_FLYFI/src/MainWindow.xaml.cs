@@ -199,9 +199,8 @@ namespace FLYFI
         /// </summary>
         private void NotifyIconMain()
         {
-            // A relative path is resolved against the process's current directory, not the
-            // executable's folder.
-            Icon appIcon = new Icon("Resources/Icon/Icon.ico");
+            // The icon is found beside the executable, whatever the current directory is.
+            Icon appIcon = new Icon(AppDomain.CurrentDomain.BaseDirectory + "Resources/Icon/Icon.ico");
             //将图标和托盘程序关联起来
             trayIcon = new WPFNotifyIcon();
             trayIcon.Icon = appIcon;

@@ -56,6 +56,8 @@ namespace FLYFI
             tdStop();
             //共享停止
             myApp.StopShare();
+            //增强停止，恢复电源计划
+            if (myApp.IsStrengthen == true) myApp.StopStrengthen();
             //保存共享配置
             myApp.SaveShare();
         }

@@ -269,14 +269,14 @@ namespace FLYFI_DAL
             {
                 xmlDoc.Load("Resources\\Data\\FLYFI_XML_USERDATA.xml");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Load failed, so the file is recreated only if it is absent; a file that exists
-                // but cannot be parsed is left as is, xmlError returns false and null is returned.
-                if (xmlError())
+                // Load failed: a missing or unparsable file is recreated with defaults; a file that
+                // exists but cannot be read rethrows the load error.
+                if (xmlError(ex is XmlException))
                     xmlDoc.Load("Resources\\Data\\FLYFI_XML_USERDATA.xml");
                 else
-                    xmlDoc = null;
+                    throw;
             }
             return xmlDoc;
         }
@@ -284,7 +284,7 @@ namespace FLYFI_DAL
         /// <summary>
         /// 丢失或者错误修复方法
         /// </summary>
-        private static bool xmlError()
+        private static bool xmlError(bool IsDamaged)
         {
             bool Complete = false;
             // The relative path used by Load also resolves against the current directory, so the
@@ -297,7 +297,10 @@ namespace FLYFI_DAL
             string FILE_NAME = currPath + "\\FLYFI_XML_USERDATA.xml";
 
             bool isExist = File.Exists(FILE_NAME);
-            if (!isExist)
+            //损坏的文件留作备份
+            if (isExist && IsDamaged)
+                File.Copy(FILE_NAME, FILE_NAME + ".bak", true);
+            if (!isExist || IsDamaged)
             {
                 // The default file has both sections the other methods search for: a share section
                 // with SSID and password, and one placeholder device entry.

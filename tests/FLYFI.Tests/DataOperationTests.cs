@@ -16,6 +16,17 @@ namespace FLYFI.Tests
         }
 
         [Fact]
+        public void DamagedFileIsKeptAsBackupAndRebuilt()
+        {
+            string file = Path.Combine(this.Folder, "Resources", "Data", "FLYFI_XML_USERDATA.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "<FLYFI_XML_USERDATA><ShareUserData>");
+
+            Assert.Equal("FLYFI_SSID", FLYFI_DATA_OPERATION.Select_Share_Xml("ShareSSID"));
+            Assert.Equal("<FLYFI_XML_USERDATA><ShareUserData>", File.ReadAllText(file + ".bak"));
+        }
+
+        [Fact]
         public void ShareSettingsAreReadBack()
         {
             FLYFI_DATA_OPERATION.SET_Share_Xml("ShareSSID", "Cafe");

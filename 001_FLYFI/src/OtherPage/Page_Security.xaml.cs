@@ -99,7 +99,7 @@ namespace FLYFI.OtherPage
         {
             try
             {
-                SPlayer = new System.Media.SoundPlayer("Resources/Audio/Audio.wav");
+                SPlayer = new System.Media.SoundPlayer(AppDomain.CurrentDomain.BaseDirectory + "Resources/Audio/Audio.wav");
                 SPlayer.PlayLooping();
             }
             catch (Exception)

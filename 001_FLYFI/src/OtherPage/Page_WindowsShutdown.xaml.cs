@@ -163,8 +163,8 @@ namespace FLYFI.OtherPage
         }
 
         /// <summary>
-        /// Runs on a background thread, once a second. The action fires only on a tick where the
-        /// remaining time, rounded to whole seconds, is exactly 0.
+        /// Runs on a background thread, once a second. The action fires once, on the first tick where
+        /// the remaining time, rounded to whole seconds, is 0 or less.
         /// </summary>
         private void MianThread()
         {
@@ -173,8 +173,10 @@ namespace FLYFI.OtherPage
                 DateTime NowDT = DateTime.Now;
                 this.ShowStr = Convert.ToInt32(DT_Operation.Subtract(NowDT).TotalSeconds);
 
-                if (this.ShowStr == 0)
+                if (this.ShowStr <= 0)
                 {
+                    //只执行一次
+                    Site = false;
                     this.CaseStart();
                 }
 

@@ -47,6 +47,12 @@ namespace FLYFI.OtherUserControl
 
         }
 
+        //控件移除时停止延迟线程，再次加载时由UserControl_Loaded重新开启
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (this.tdDelay != null && this.tdDelay.IsAlive == true) this.tdDelay.Abort();
+        }
+
         private void ThreadProperty()
         {
             // FSC is assigned before the delay thread starts, so ThreadDelay always finds it set.
