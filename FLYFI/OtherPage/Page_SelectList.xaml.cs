@@ -12,11 +12,7 @@ namespace FLYFI.OtherPage
         private bool keepAwake = false; 
         //主窗体传递
         private MainWindow parentWindow = null;
-        /// <summary>
-        /// Despite its name this property tracks whether keep-awake is active, not whether the
-        /// display is included.
-        /// </summary>
-        public bool includeDisplay { get { return keepAwake; } set { keepAwake = value; } }
+        public bool KeepAwake { get { return keepAwake; } set { keepAwake = value; } }
         public MainWindow ParentWindow { get { return parentWindow; } set { parentWindow = value; } }
 
         public Page_SelectList()
@@ -28,12 +24,12 @@ namespace FLYFI.OtherPage
         {
             // Sleep is restored on close only if this page turned keep-awake on, so normal
             // settings are not touched otherwise.
-            if (includeDisplay == true)
+            if (KeepAwake == true)
             {
-                includeDisplay = false;
+                KeepAwake = false;
                 // PreventSleep is called with false before ResotreSleep, the same order as in the
                 // toggle handler.
-                FLYFI_BLL.SYSTEM_SLEEP_Management.PreventSleep(includeDisplay);
+                FLYFI_BLL.SYSTEM_SLEEP_Management.PreventSleep(KeepAwake);
                 FLYFI_BLL.SYSTEM_SLEEP_Management.ResotreSleep();
             }
         }
@@ -56,17 +52,17 @@ namespace FLYFI.OtherPage
         private void Btn_SleepManagement_Click(object sender, RoutedEventArgs e)
         {
             //是否已经运行
-            if (includeDisplay==true)
+            if (KeepAwake==true)
             {
-                includeDisplay = false;
-                FLYFI_BLL.SYSTEM_SLEEP_Management.PreventSleep(includeDisplay);
+                KeepAwake = false;
+                FLYFI_BLL.SYSTEM_SLEEP_Management.PreventSleep(KeepAwake);
                 FLYFI_BLL.SYSTEM_SLEEP_Management.ResotreSleep();
                 Btn_SleepManagement.ToolTip = "未运行...";
                 Btn_SleepManagement.Content = "防止电脑系统休眠";
             }else{
                 // The flag is set before the call, so PreventSleep gets true here.
-                includeDisplay=true;
-                FLYFI_BLL.SYSTEM_SLEEP_Management.PreventSleep(includeDisplay);
+                KeepAwake=true;
+                FLYFI_BLL.SYSTEM_SLEEP_Management.PreventSleep(KeepAwake);
                 Btn_SleepManagement.ToolTip = "正在运行，阻止系统休眠中.";
                 Btn_SleepManagement.Content = "恢复系统休眠策略";
             }
