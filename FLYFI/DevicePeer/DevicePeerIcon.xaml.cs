@@ -11,9 +11,9 @@ namespace FLYFI.DevicePeer
     /// </summary>
     public partial class DevicePeerIcon : Window
     {
-        //用户类，配合combox的值绑定使用
-        #region customer类
-        class customer
+        //下拉项类，配合combox的值绑定使用
+        #region ComboItem类
+        class ComboItem
         {
             string _imageSource;
 
@@ -95,20 +95,20 @@ namespace FLYFI.DevicePeer
         /// </summary>
         public void ComboBox_Bind()
         {
-            IList<customer> list = new List<customer>();
-            list.Add(new customer() { ImageSource = "Icon", ImageName = "Icon" });
-            list.Add(new customer() { ImageSource = "Android", ImageName = "Android" });
-            list.Add(new customer() { ImageSource = "Calculator", ImageName = "Calculator" });
-            list.Add(new customer() { ImageSource = "Camera", ImageName = "Camera" });
-            list.Add(new customer() { ImageSource = "Enticement", ImageName = "Enticement" });
-            list.Add(new customer() { ImageSource = "Gear", ImageName = "Gear" });
-            list.Add(new customer() { ImageSource = "Globe", ImageName = "Globe" });
-            list.Add(new customer() { ImageSource = "Hyperlink", ImageName = "Hyperlink" });
-            list.Add(new customer() { ImageSource = "MEIZU", ImageName = "MEIZU" });
-            list.Add(new customer() { ImageSource = "Monitor", ImageName = "Monitor" });
-            list.Add(new customer() { ImageSource = "PS", ImageName = "PS" });
-            list.Add(new customer() { ImageSource = "Telephone", ImageName = "Telephone" });
-            list.Add(new customer() { ImageSource = "Zune", ImageName = "Zune" });
+            IList<ComboItem> list = new List<ComboItem>();
+            list.Add(new ComboItem() { ImageSource = "Icon", ImageName = "Icon" });
+            list.Add(new ComboItem() { ImageSource = "Android", ImageName = "Android" });
+            list.Add(new ComboItem() { ImageSource = "Calculator", ImageName = "Calculator" });
+            list.Add(new ComboItem() { ImageSource = "Camera", ImageName = "Camera" });
+            list.Add(new ComboItem() { ImageSource = "Enticement", ImageName = "Enticement" });
+            list.Add(new ComboItem() { ImageSource = "Gear", ImageName = "Gear" });
+            list.Add(new ComboItem() { ImageSource = "Globe", ImageName = "Globe" });
+            list.Add(new ComboItem() { ImageSource = "Hyperlink", ImageName = "Hyperlink" });
+            list.Add(new ComboItem() { ImageSource = "MEIZU", ImageName = "MEIZU" });
+            list.Add(new ComboItem() { ImageSource = "Monitor", ImageName = "Monitor" });
+            list.Add(new ComboItem() { ImageSource = "PS", ImageName = "PS" });
+            list.Add(new ComboItem() { ImageSource = "Telephone", ImageName = "Telephone" });
+            list.Add(new ComboItem() { ImageSource = "Zune", ImageName = "Zune" });
             cb_Image.ItemsSource = list;
             cb_Image.DisplayMemberPath = "ImageName";
             cb_Image.SelectedValuePath = "ImageSource";

@@ -21,7 +21,7 @@ namespace FLYFI.OtherPage
         private DateTime DT_Operation;
         private int ShowStr;
 
-        private class customer
+        private class ComboItem
         {
             public string ID { get; set; }
             public string Name { get; set; }
@@ -72,27 +72,27 @@ namespace FLYFI.OtherPage
         /// </summary>
         /// <param name="maxNum"></param>
         /// <returns></returns>
-        private IList<customer> GetComboBoxList(int maxNum)
+        private IList<ComboItem> GetComboBoxList(int maxNum)
         {
-            IList<customer> list = new List<customer>();
+            IList<ComboItem> list = new List<ComboItem>();
             for (int i = 0; i <= maxNum; i++)
             {
                 // ID and Name are the same two-digit text, for example 7 becomes "07", so the
                 // three IDs can be joined straight into "hh:mm:ss".
-                list.Add(new customer() { ID = String.Format("{0:D2}", i), Name = String.Format("{0:D2}", i) });
+                list.Add(new ComboItem() { ID = String.Format("{0:D2}", i), Name = String.Format("{0:D2}", i) });
             }
             return list;
         }
 
         private void cb_SelectType_Bind()
         {
-            IList<customer> list = new List<customer>();
+            IList<ComboItem> list = new List<ComboItem>();
             // "NULL" is a plain string ID meaning no action; the selection handler compares
             // against this exact text.
-            list.Add(new customer() { ID = "NULL", Name = "不选择" });
-            list.Add(new customer() { ID = "Shutdown", Name = "关机" });
-            list.Add(new customer() { ID = "Restart", Name = "重启" });
-            list.Add(new customer() { ID = "Logoff", Name = "注销" });
+            list.Add(new ComboItem() { ID = "NULL", Name = "不选择" });
+            list.Add(new ComboItem() { ID = "Shutdown", Name = "关机" });
+            list.Add(new ComboItem() { ID = "Restart", Name = "重启" });
+            list.Add(new ComboItem() { ID = "Logoff", Name = "注销" });
 
             this.cb_SelectType.ItemsSource = list;
             this.cb_SelectType.DisplayMemberPath = "Name";
