@@ -92,9 +92,9 @@ namespace FLYFI
             else
             {
                 //保存SSID
-                myApp.ShareSSID = txtSSID.Text.ToString();
+                myApp.ShareSSID = txtSSID.Text;
                 //保存密码
-                myApp.SharePassword = txtPassword.Password.ToString();
+                myApp.SharePassword = txtPassword.Password;
                 //错误消息
                 string tempService = null;
                 //开启
